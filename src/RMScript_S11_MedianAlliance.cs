@@ -75,6 +75,7 @@ public partial class RMScript : RandomMap {
 		
 		// Trigger variables
 		int iTriggerMoveArmy = -1;
+		int iTriggerLoop = -1;
 		int iTriggerSpawner = -1;
 		
 		// Deployment army
@@ -131,15 +132,15 @@ public partial class RMScript : RandomMap {
 		{
 			if( bForceArmy )
 			{
-				// This forced re-move trigger is created but is never fired or returned here. The
-				// one in Core_MakeCampAtLoc is handed to the move effect instead.
-				CreateTrigger(TriggerNamePrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+				iTriggerLoop = CreateTrigger(TriggerNamePrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
 				TriggerCondition_Timer(19.0f);
 				TriggerEffect_ArmyMove(playerID, nArmyID_Deployment, strTargetLoc, "true");
 			}
 			
 			iTriggerMoveArmy = CreateTrigger(TriggerNamePrefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-			TriggerEffect_ArmyMove(playerID, nArmyID_Deployment, strTargetLoc, "true");
+			// Passing iTriggerLoop links the forced re-move loop to the move effect, as in
+			// Core_MakeCampAtLoc. It stays -1 when bForceArmy is false.
+			TriggerEffect_ArmyMove(playerID, nArmyID_Deployment, strTargetLoc, "true", iTriggerLoop);
 		}
 		
 		// The spawner repeats every nSpawnInterval seconds. It deploys only while every condition
