@@ -85,7 +85,8 @@ public class CampTests
 		Trigger spawn = map.Triggers.Single();
 		Assert.Equal(spawn.ID, spawner);
 		Assert.True(spawn.Active);
-		Assert.Equal(new[] { "Timer(20)", "ArmyDistanceToPoint", "PlayerPopulation", "QuestVarCheck" }, spawn.Conditions.Select(c => c.Split('(')[0] == "Timer" ? c : c.Split('(')[0]));
+		int spawnArmy = map.Armies.Single(a => a.Name == "UtilsCA_CAMPA_1001_ARMY_SPAWN").ID;
+		Assert.Equal(new[] { "Timer(20)", "ArmyDistanceToPoint(5, " + spawnArmy + ", \"50,60\", \"<\", 10)", "PlayerPopulation(5, \"<\", 180)", "QuestVarCheck(\"ATTACK_COMPLETE\", \"==\", 0)" }, spawn.Conditions);
 		Assert.Single(spawn.Effects);
 	}
 
