@@ -163,7 +163,7 @@ public partial class RMScript : RandomMap {
 		
 		if (MaintainCount > 0)
 		{
-			TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<=", MaintainCount);
+			TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<", MaintainCount);
 		}
 		
 		if(!string.IsNullOrEmpty(strReqQuestVar))

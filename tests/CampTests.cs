@@ -59,7 +59,7 @@ public class CampTests
 		{
 			"Timer(20)",
 			"ArmyDistanceToPoint(5, " + spawnArmy.ID + ", \"50,60\", \"<\", 10)",
-			"PlayerUnitCount(5, \"Test_Inf_Raider\", \"<=\", 6)",
+			"PlayerUnitCount(5, \"Test_Inf_Raider\", \"<\", 6)",
 			"QuestVarCheck(\"CAMP_OFF\", \"==\", 0)",
 			"PlayerPopulation(5, \"<\", 180)",
 			"QuestVarCheck(\"ATTACK_COMPLETE\", \"==\", 0)",
