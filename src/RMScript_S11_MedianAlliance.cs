@@ -88,8 +88,7 @@ public partial class RMScript : RandomMap {
 		}
 		
 		// Do factory setup
-		ObjectDef factory;
-		factory = new ObjectDef(TriggerNamePrefix + m_CurrentCampIndex + "_FACTORY");
+		ObjectDef factory = new ObjectDef(TriggerNamePrefix + m_CurrentCampIndex + "_FACTORY");
 		factory.AddItem(strFactoryUnit, 1, 0);
 		factory.AddToClass(cSpawnerClass);
 		// Zero or a negative distance adds no constraint, so the factory may sit right at the area
@@ -248,8 +247,7 @@ public partial class RMScript : RandomMap {
 		if( !string.IsNullOrEmpty(strFactoryUnit) )
 		{
 			// Do factory setup
-			ObjectDef factory;
-			factory = new ObjectDef(TriggerNamePrefix + m_CurrentCampIndex + "_FACTORY");
+			ObjectDef factory = new ObjectDef(TriggerNamePrefix + m_CurrentCampIndex + "_FACTORY");
 			factory.AddItem(strFactoryUnit, 1, 0);
 			factory.SetMinDistance(minFactoryDistance);
 			factory.SetMaxDistance(maxFactoryDistance);
@@ -393,11 +391,9 @@ public partial class RMScript : RandomMap {
 		UtilsGT_Init();
 		FinishMapVisuals();
 		
-		Class cEnemyAttackSpawn = StuffToAttack;
-
 		// Set up AI.
 		
-		PostInitSetup(cEnemyAttackSpawn);
+		PostInitSetup(StuffToAttack);
 		
 		SetStatusText("Done.", 1.0f);
 	}
@@ -618,10 +614,9 @@ public partial class RMScript : RandomMap {
 		TriggerCondition_Always();
 		
 	
-		string siegeTower = "Ba_Sie_SiegeTower";
 		// The speed change applies only to player 7's siege towers. Towers already handed to
 		// player 4 keep the normal speed.
-		TriggerEffect_ModifyProtounit(7, siegeTower, ModifyProtoUnitFields.Speed, -1.5f);
+		TriggerEffect_ModifyProtounit(7, "Ba_Sie_SiegeTower", ModifyProtoUnitFields.Speed, -1.5f);
 		TriggerEffect_ModifyProtounit(2, "Ba_Inf_Spearman", ModifyProtoUnitFields.HandBonusVsAbstractSiege, 2f);
 
 		// Players 1 and 3 each get the other's line of sight.
