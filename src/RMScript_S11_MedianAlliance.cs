@@ -33,10 +33,6 @@ public partial class RMScript : RandomMap {
 	private int m_CurrentAreaIndex = 1;
 	private int m_MaxPopAllowed = 180;
 	private string m_DefaultTerrain = "Persian Rock";
-	/// <summary>
-	/// Both camp helpers write 180 into their population condition themselves, so changing
-	/// m_MaxPopAllowed does not change that cap.
-	/// </summary>
 	private int m_EnemyAttackPlayerID = 2;
 
 	int Core_MakeCampInArea(
@@ -171,7 +167,7 @@ public partial class RMScript : RandomMap {
 		}
 		
 		// Fail-safe for mem crashes - be on the safe side.
-		TriggerCondition_PlayerPopulation(playerID, "<", 180);
+		TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 		TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 		
 		// The deploy effect always places exactly one unit of strDeployUnit per firing.
@@ -333,7 +329,7 @@ public partial class RMScript : RandomMap {
 		}
 		
 		// Fail-safe for mem crashes - be on the safe side.
-		TriggerCondition_PlayerPopulation(playerID, "<", 180);
+		TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 		TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 		
 		TriggerEffect_ArmyDeploy(playerID, nArmyID_Deployment, strDeployUnit, strFactoryLocationAsString, 1, strForceReinforcements);
